@@ -213,27 +213,27 @@ namespace Bluetooth.Services.Obex
             await _dataWriter.StoreAsync();
 
             byte[] response = new byte[3];
-            await LoadAsync(3);
-            for (int i = 0; i < 3; i++)
-            {
-                response[i] = _dataReader.ReadByte();
-            }
-
+            await ReadIntoAsync(response, 0);
             Array.Resize(ref response, ReadUInt16(response, 1));
-            await LoadAsync((uint)(response.Length - 3));
-            for (int i = 3; i < response.Length; i++)
-            {
-                response[i] = _dataReader.ReadByte();
-            }
+            await ReadIntoAsync(response, 3);
 
             return response;
         }
 
-        private async Task LoadAsync(uint count)
+        /// <summary>
+        /// Loads and reads bytes into the packet from the index to its end
+        /// </summary>
+        private async Task ReadIntoAsync(byte[] packet, int index)
         {
+            uint count = (uint)(packet.Length - index);
             if (await _dataReader.LoadAsync(count) < count)
             {
                 throw new IOException("The device closed the connection.");
+            }
+
+            for (int i = index; i < packet.Length; i++)
+            {
+                packet[i] = _dataReader.ReadByte();
             }
         }
 
