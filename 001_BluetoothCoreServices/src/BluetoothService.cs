@@ -88,6 +88,7 @@ namespace Bluetooth.Core.Services
                         RfcommDeviceService service = await RfcommDeviceService.FromIdAsync(deviceInfo.Id);
 
                         nearbyDevices.Add(new BluetoothDevice(service.ConnectionHostName, service.ConnectionServiceName, service.MaxProtectionLevel, deviceInfo.Name));
+                        service.Dispose();
                     }
                     catch 
                     {

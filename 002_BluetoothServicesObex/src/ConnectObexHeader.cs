@@ -16,10 +16,10 @@ namespace Bluetooth.Services.Obex
             header[0] = 0x80; // Connect
             header[1] = 0x00; // Length High
             header[2] = 0x07; // Length Low
-            // Version byte, then flags byte; the total stays at 7 bytes, matching the length
-            // field.
-            header[3] = 0x00;
-            header[4] = 0x10;
+            // Version byte (OBEX 1.0), then flags byte; the total stays at 7 bytes, matching the
+            // length field.
+            header[3] = 0x10;
+            header[4] = 0x00;
             // Big-endian maximum packet length, high byte first: 32 and 0 give 32 * 256 = 8192
             // bytes.
             header[5] = Convert.ToByte(32); // Max packet length

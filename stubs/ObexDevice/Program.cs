@@ -73,7 +73,7 @@ namespace ObexDevice
                     {
                         answer = BadRequest;
                     }
-                    else if (packet[0] == 0x80) // Connect: version, flags and maximum packet length follow
+                    else if (packet[0] == 0x80 && packet[3] >> 4 == 1) // Connect of OBEX 1.x; another version is refused
                     {
                         await stream.WriteAsync(new byte[] { Success, 0x00, 0x07, 0x10, 0x00, (byte)(_maxPacketLength >> 8), (byte)_maxPacketLength });
                         continue;

@@ -34,7 +34,7 @@ namespace Windows.Devices.Bluetooth.Rfcomm
         public Guid Uuid { get; private set; }
     }
 
-    public sealed class RfcommDeviceService
+    public sealed class RfcommDeviceService : IDisposable
     {
         RfcommDeviceService(HostName connectionHostName, String connectionServiceName)
         {
@@ -75,6 +75,13 @@ namespace Windows.Devices.Bluetooth.Rfcomm
             }
 
             return Task.FromResult(new RfcommDeviceService(new HostName(deviceId.Substring(0, colon)), deviceId.Substring(colon + 1)));
+        }
+
+        /// <summary>
+        /// The stand-in's service holds no handle, so closing it releases nothing.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         /// <summary>
