@@ -103,7 +103,7 @@ namespace Bluetooth.Core.Services
                     return;
                 }
 
-                RaiseSearchForDevicesSucceededEvent(nearbyDevices);
+                RaiseSearchForPairedDevicesSucceededEvent(nearbyDevices);
             }
             catch(Exception e)
             {
@@ -125,7 +125,7 @@ namespace Bluetooth.Core.Services
         /// Raises SearchForPairedDevicesSucceeded event
         /// </summary>
         /// <param name="nearbyDevices">Paired devices</param>
-        private void RaiseSearchForDevicesSucceededEvent(List<BluetoothDevice> nearbyDevices)
+        private void RaiseSearchForPairedDevicesSucceededEvent(List<BluetoothDevice> nearbyDevices)
         {
             if (SearchForPairedDevicesSucceeded != null)
             {

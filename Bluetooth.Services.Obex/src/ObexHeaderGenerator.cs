@@ -16,9 +16,9 @@ namespace Bluetooth.Services.Obex
             return new NameObexHeader(fileName).ToByteArray();
         }
 
-        internal static byte[] GetLengthObexHeader(int packetLength)
+        internal static byte[] GetLengthObexHeader(int objectTotalLength)
         {
-            return new LengthObexHeader(packetLength).ToByteArray();
+            return new LengthObexHeader(objectTotalLength).ToByteArray();
         }
 
         internal static byte[] GetDisconnectObexHeader()
