@@ -8,7 +8,7 @@ using Windows.Storage.Streams;
 
 namespace Bluetooth.Core.Services
 {
-    public class   BluetoothService
+    public class BluetoothService
     {
         /// <summary>
         /// SDP attribute ID read by IsCompatibleVersion; a service record lacking it makes the

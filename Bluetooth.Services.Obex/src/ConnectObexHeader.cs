@@ -1,5 +1,3 @@
-using System;
-
 namespace Bluetooth.Services.Obex
 {
     internal class ConnectObexHeader : IObexHeader
@@ -22,8 +20,8 @@ namespace Bluetooth.Services.Obex
             header[4] = 0x00;
             // Big-endian maximum packet length, high byte first: 32 and 0 give 32 * 256 = 8192
             // bytes.
-            header[5] = Convert.ToByte(32); // Max packet length
-            header[6] = Convert.ToByte(0); // Max packet length
+            header[5] = 32; // Max packet length
+            header[6] = 0; // Max packet length
 
             return header;
         }

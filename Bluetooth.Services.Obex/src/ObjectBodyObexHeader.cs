@@ -40,8 +40,8 @@ namespace Bluetooth.Services.Obex
             // Update length.
             this.header[1] = Convert.ToByte((this.header.Count & 0xFF00) >> 8);
             // Length counts the whole header, the three lead bytes included, big-endian: 300 data
-            // bytes give 303, written as 0x01 0x2F. Data above 65532 bytes overflows 16 bits and
-            // Convert.ToByte throws.
+            // bytes give 303, written as 0x01 0x2F. Data above 65532 bytes overflows 16 bits, and
+            // only the low 16 bits of the length are written.
             this.header[2] = Convert.ToByte((this.header.Count & 0x00FF));
         }
 
